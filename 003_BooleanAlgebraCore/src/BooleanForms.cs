@@ -1,7 +1,5 @@
 using BooleanAlgebra.Core.KarnaughMap;
 using BooleanAlgebra.Core.Mathematics;
-using BooleanAlgebra.Core.QuineMcCluskey;
-using BooleanAlgebra.Core.TimingDiagram;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -78,7 +76,7 @@ namespace BooleanAlgebra.Core
                 }
             }
             IsZeroOrOneVariable = false;
-            Evaluate(TruthTable, variableNames);
+            Evaluate(TruthTable, VariableNames);
         }
 
         private void EvaluateEquation()
