@@ -1,6 +1,7 @@
 using Android.Widget;
 using Android.Graphics;
 using BooleanAlgebra.Controls.Renderer;
+using BooleanAlgebra.Droid;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 using Color = Android.Graphics.Color;

@@ -1,15 +1,8 @@
-using BooleanAlgebra.Models;
-using BooleanAlgebra.View;
 using Xamarin.Forms;
-using BooleanAlgebra.Utilities;
 using BooleanAlgebra.Converters;
 
 namespace BooleanAlgebra.Controls {
     public partial class SimpleButton : ContentView {
-        public SimpleButton() {
-            InitializeComponent ();
-        }
-
         /// <summary>
         /// All children share the grid's single cell, and adding order sets drawing order.
         /// Backgrounds go first, then icons, the color box and the caption, and the transparent
