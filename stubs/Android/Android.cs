@@ -1,8 +1,11 @@
 // Stand-in for Android (Mono.Android): only the members that the Android head calls. Starting an
 // activity creates it and runs its OnCreate at once, as Android does; the display is a fixed
-// 1080 x 1920 phone screen at density 3.
+// 1080 x 1920 phone screen at density 3. The main thread's looper holds work posted to it (an
+// await's continuation) until the host lets it run.
 using System;
+using System.Collections.Concurrent;
 using System.Reflection;
+using System.Threading;
 using Android.Content;
 using Android.OS;
 using Android.Views;
@@ -23,6 +26,53 @@ namespace Android.OS
 {
     public sealed class Bundle
     {
+    }
+
+    /// <summary>
+    /// The main thread's message queue, as the UI's SynchronizationContext: posted work waits in
+    /// turn and runs on the thread that lets the looper run, so UI work never runs on two threads.
+    /// </summary>
+    public sealed class Looper : SynchronizationContext
+    {
+        private readonly ConcurrentQueue<(SendOrPostCallback callback, object state)> _queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
+
+        public static Looper MainLooper { get; } = new Looper();
+
+        public override void Post(SendOrPostCallback d, object state) => _queue.Enqueue((d, state));
+
+        public override void Send(SendOrPostCallback d, object state) => d(state);
+
+        public override SynchronizationContext CreateCopy() => this;
+
+        /// <summary>
+        /// Stand-in only: runs the queued work, and what it queues, until the time is up; with no
+        /// time, only what is queued now and what that queues at once.
+        /// </summary>
+        public void Loop(TimeSpan time)
+        {
+            var previous = Current;
+            SetSynchronizationContext(this);
+            try
+            {
+                var end = DateTime.UtcNow + time;
+                do
+                {
+                    while (_queue.TryDequeue(out var work))
+                    {
+                        work.callback(work.state);
+                    }
+                    if (DateTime.UtcNow < end)
+                    {
+                        Thread.Sleep(10);
+                    }
+                }
+                while (DateTime.UtcNow < end);
+            }
+            finally
+            {
+                SetSynchronizationContext(previous);
+            }
+        }
     }
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms' Android platform (Xamarin.Forms.Platform.Android): a headless
-// platform. Work posted to the main thread runs on the calling thread, every animation ends at
-// once, Application.Properties are kept in a file under the user's local application-data folder,
+// platform. Work posted to the main thread runs on the calling thread, the main looper is the UI's
+// SynchronizationContext, every animation ends at once, Application.Properties are kept in a file under the user's local application-data folder,
 // and [assembly: ExportRenderer] and [assembly: Dependency] are registered. Nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -34,6 +34,7 @@ namespace Xamarin.Forms
 
         public static void Init(Context activity, Bundle bundle)
         {
+            SynchronizationContext.SetSynchronizationContext(Looper.MainLooper);
             Device.PlatformServices = new HeadlessPlatformServices();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
@@ -193,16 +194,13 @@ namespace Xamarin.Forms.Platform.Android
 
         public void OpenUriAction(Uri uri) => Console.WriteLine($"open {uri}");
 
-        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        public async void StartTimer(TimeSpan interval, Func<bool> callback)
         {
-            Task.Run(async () =>
+            do
             {
-                do
-                {
-                    await Task.Delay(interval);
-                }
-                while (callback());
-            });
+                await Task.Delay(interval);
+            }
+            while (callback());
         }
 
         public void QuitApplication()

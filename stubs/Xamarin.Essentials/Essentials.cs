@@ -77,7 +77,7 @@ namespace Xamarin.Essentials
 
         public static Task OpenAsync(Uri uri)
         {
-            Console.WriteLine($"open {uri}");
+            Console.WriteLine($"open {uri.OriginalString}");
             return Task.CompletedTask;
         }
     }

@@ -35,8 +35,11 @@ namespace BooleanAlgebra.Services
         public static int UpdateFromExpression(string expression)
         {
             // Upper-casing and sign normalising happen before evaluation, so lower-case names and
-            // prefix or postfix negation all parse the same way.
-            BooleanCore.Evaluate(FixNegateSign(expression.ToUpper()));
+            // prefix or postfix negation all parse the same way. The expression is evaluated apart,
+            // so a broken one leaves the current function as it was.
+            var booleanForms = new BooleanForms();
+            booleanForms.Evaluate(FixNegateSign(expression.ToUpper()));
+            BooleanCore = booleanForms;
             Results = KMap.EvaluateFromTruthTable(BooleanCore.TruthTable, BooleanCore.VariableNames);
             // Version rises on every update so views can tell whether their copy is stale.
             ++Version;
