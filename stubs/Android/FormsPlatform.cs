@@ -1,7 +1,8 @@
 // Stand-in for Xamarin.Forms' Android platform (Xamarin.Forms.Platform.Android): a headless
 // platform. Work posted to the main thread runs on the calling thread, the main looper is the UI's
-// SynchronizationContext, every animation ends at once, Application.Properties are kept in a file under the user's local application-data folder,
-// and [assembly: ExportRenderer] and [assembly: Dependency] are registered. Nothing is drawn.
+// SynchronizationContext, every animation ends at once, Application.Properties are kept in a file
+// under the user's local application-data folder, and [assembly: ExportRenderer] and
+// [assembly: Dependency] are registered. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,8 +31,6 @@ namespace Xamarin.Forms
 
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init(Context activity, Bundle bundle)
         {
             SynchronizationContext.SetSynchronizationContext(Looper.MainLooper);
@@ -40,7 +39,6 @@ namespace Xamarin.Forms
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
             DependencyService.Register<IDeserializer, PropertiesFile>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
-            IsInitialized = true;
         }
     }
 }

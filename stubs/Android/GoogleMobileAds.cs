@@ -84,17 +84,7 @@ namespace Android.Gms.Ads
 
     public sealed class AdSize
     {
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
-
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; }
-
-        public int Height { get; }
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public class AdView : Views.View

@@ -15,15 +15,11 @@ namespace Xamarin.Essentials
 
     public readonly struct DisplayInfo
     {
-        public DisplayInfo(double width, double height, double density)
+        public DisplayInfo(double height, double density)
         {
-            Width = width;
             Height = height;
             Density = density;
         }
-
-        /// <summary>In pixels.</summary>
-        public double Width { get; }
 
         /// <summary>In pixels.</summary>
         public double Height { get; }
@@ -38,7 +34,7 @@ namespace Xamarin.Essentials
             get
             {
                 var metrics = Android.Content.Res.Resources.System.DisplayMetrics;
-                return new DisplayInfo(metrics.WidthPixels, metrics.HeightPixels, metrics.Density);
+                return new DisplayInfo(metrics.HeightPixels, metrics.Density);
             }
         }
     }

@@ -75,7 +75,7 @@ namespace BooleanAlgebra.Tests.Phone
             var pictures = Descendants(item).OfType<Image>().ToList();
             Assert.Equal(Enumerable.Range(0, 8).Select(i => $"File: k{i}.png"), pictures.Select(image => image.Source.ToString()));
             Assert.True(IsShown(pictures[0]));
-            Assert.Equal(1, Find<Grid>(grid => grid.StyleId == "PlayButton" || grid.Children.OfType<ImageButton>().Any(), item).Opacity);
+            Assert.Equal(1, Find<Grid>(grid => grid.Children.OfType<ImageButton>().Any(), item).Opacity);
 
             var website = Descendants(VisiblePage).OfType<Label>().SelectMany(label => label.FormattedText?.Spans ?? new FormattedString().Spans)
                 .Single(span => span.Text == "https://www.contact.example");

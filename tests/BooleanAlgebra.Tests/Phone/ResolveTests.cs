@@ -39,7 +39,6 @@ namespace BooleanAlgebra.Tests.Phone
             Resolve("A^B");
             var version = CoreService.Version;
             var truthTable = CoreService.BooleanCore.TruthTable;
-            Open(IconTypes.CANONICAL);
 
             Resolve(expression);
 
