@@ -49,6 +49,8 @@ namespace BooleanAlgebra.Services
 
         public static int UpdateFromTruthTable(int[] truthTable, string variableNames)
         {
+            // New forms, so nothing of an earlier expression (such as its one variable) stays.
+            BooleanCore = new BooleanForms();
             BooleanCore.Evaluate(truthTable, variableNames);
             Results = KMap.EvaluateFromTruthTable(BooleanCore.TruthTable, BooleanCore.VariableNames);
             ++Version;
@@ -61,6 +63,7 @@ namespace BooleanAlgebra.Services
             // The grid is evaluated first here because the boolean forms are rebuilt from the
             // grid's truth table, the reverse of the other two updates.
             Results = KMap.EvaluateFromKMapRowMajor(kmapList, variableNames);
+            BooleanCore = new BooleanForms();
             BooleanCore.Evaluate(KMap.TruthTable, KMap.VariableNames);
             ++Version;
 

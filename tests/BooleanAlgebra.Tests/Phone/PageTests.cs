@@ -45,6 +45,13 @@ namespace BooleanAlgebra.Tests.Phone
             Resolve("A");
             Open(IconTypes.CANONICAL);
             Assert.DoesNotContain(Texts(VisiblePage), text => text.StartsWith("Σ") || text.StartsWith("π") || text.Contains("+"));
+
+            // Saved from the truth table page, the table of A is a function of A and B.
+            Open(IconTypes.TRUTHTABLE);
+            Click(HeaderButton(button => button.IsEdit));
+            Click(HeaderButton(button => button.IsSave));
+            Open(IconTypes.CANONICAL);
+            Assert.Contains("Σ(2, 3)", Texts(VisiblePage));
         }
 
         [Fact]
