@@ -193,11 +193,14 @@ namespace Android.Views
         Fullscreen = 1024
     }
 
+    /// <summary>
+    /// The stand-in's window sets no flags, so clearing one leaves nothing to change.
+    /// </summary>
     public sealed class Window
     {
-        public WindowManagerFlags Flags { get; private set; }
-
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
+        public void ClearFlags(WindowManagerFlags flags)
+        {
+        }
     }
 
     public interface IMenuItem

@@ -30,10 +30,11 @@ namespace BooleanAlgebra.Core.Tools
                 .Select(int.Parse)
                 .Distinct()
                 .OrderBy(number => number);
+            // Each candidate rectangle with its cell count, as the search gives it.
             var candidates = new KCombination(4, 4).GenerateCombinations(-1)
-                .SelectMany(data => data.PossibleRectangleNumbers)
-                .Distinct()
-                .ToArray();
+                .SelectMany(data => data.PossibleRectangleNumbers.Select(mask => (mask, data.Level)))
+                .GroupBy(rectangle => rectangle.mask)
+                .ToDictionary(group => group.Key, group => group.First().Level);
 
             var lines = numbers.Select(number => $"{number}:" + string.Join(";",
                 MinimumCovers(KNumber(number), candidates).Select(cover => string.Join(",", cover.Select(mask => mask.ToString("x"))))));
@@ -54,15 +55,15 @@ namespace BooleanAlgebra.Core.Tools
         /// Every smallest set of prime rectangles whose union is exactly the ones; each set is
         /// ordered largest rectangle first, as the search orders its terms.
         /// </summary>
-        private static List<int[]> MinimumCovers(int ones, int[] candidates)
+        private static List<int[]> MinimumCovers(int ones, Dictionary<int, int> candidates)
         {
-            var inside = candidates.Where(mask => (mask | ones) == ones).ToArray();
+            var inside = candidates.Keys.Where(mask => (mask | ones) == ones).ToArray();
             var primes = inside.Where(mask => !inside.Any(other => other != mask && (other | mask) == other)).ToArray();
 
             for (int size = 1; size <= primes.Length; size++)
             {
                 var covers = new Dictionary<string, int[]>();
-                Search(ones, 0, primes, new List<int>(), size, covers);
+                Search(ones, 0, primes, candidates, new List<int>(), size, covers);
                 if (covers.Count > 0)
                 {
                     return covers.Values.OrderBy(cover => string.Join(",", cover)).ToList();
@@ -75,11 +76,11 @@ namespace BooleanAlgebra.Core.Tools
         /// Covers the lowest cell still open with each prime that holds it, so every minimum cover
         /// is reached; covers reached in another order are kept once.
         /// </summary>
-        private static void Search(int ones, int covered, int[] primes, List<int> chosen, int size, Dictionary<string, int[]> covers)
+        private static void Search(int ones, int covered, int[] primes, Dictionary<int, int> levels, List<int> chosen, int size, Dictionary<string, int[]> covers)
         {
             if (covered == ones)
             {
-                var cover = chosen.OrderByDescending(Cells).ThenByDescending(mask => mask).ToArray();
+                var cover = chosen.OrderByDescending(mask => levels[mask]).ThenByDescending(mask => mask).ToArray();
                 covers[string.Join(",", cover.OrderBy(mask => mask))] = cover;
                 return;
             }
@@ -92,19 +93,9 @@ namespace BooleanAlgebra.Core.Tools
             foreach (var prime in primes.Where(mask => (mask & cell) != 0))
             {
                 chosen.Add(prime);
-                Search(ones, covered | prime, primes, chosen, size, covers);
+                Search(ones, covered | prime, primes, levels, chosen, size, covers);
                 chosen.RemoveAt(chosen.Count - 1);
             }
-        }
-
-        private static int Cells(int mask)
-        {
-            int count = 0;
-            for (; mask != 0; mask &= mask - 1)
-            {
-                count++;
-            }
-            return count;
         }
     }
 }

@@ -62,6 +62,7 @@ namespace BooleanAlgebra.Tests.Core
         {
             var table = Table("0001011101111110");
             var ones = Enumerable.Range(0, 16).Where(i => table[i] == 1).OrderBy(i => i);
+            var rows = Helper.GetKMapRowMajorIndices(4);
             var watch = Stopwatch.StartNew();
 
             var results = new KMap().EvaluateFromTruthTable(table, "ABCD").ToList();
@@ -71,12 +72,12 @@ namespace BooleanAlgebra.Tests.Core
             foreach (var result in results)
             {
                 Assert.Equal(6, result.Terms.Count);
-                // Each term's cells are truth-table rows whose bits fit the term's literals.
-                var cells = result.Terms.SelectMany(term => term.Value.Select(cell => Helper.GetKMapRowMajorIndices(4)[cell])).Distinct().OrderBy(i => i);
+                var cells = result.Terms.SelectMany(term => term.Value.Select(cell => rows[cell])).Distinct().OrderBy(i => i);
                 Assert.Equal(ones, cells);
                 foreach (var term in result.Terms)
                 {
-                    Assert.Equal(term.Key, Helper.GetTerm(term.Value.Select(cell => Helper.GetKMapRowMajorIndices(4)[cell]), "ABCD"));
+                    // The term's cells are truth-table rows whose bits fit the term's literals.
+                    Assert.Equal(term.Key, Helper.GetTerm(term.Value.Select(cell => rows[cell]), "ABCD"));
                 }
             }
         }
