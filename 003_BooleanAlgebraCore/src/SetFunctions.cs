@@ -48,7 +48,8 @@ namespace BooleanAlgebra.Core
         {
             var retValue = new T[data.Length];
             var index = data.Length - 1;
-            foreach (var item in data)
+            // Excluded items come first, so the tail is filled before any array is yielded.
+            foreach (var item in data.OrderBy(x => exclude == null || !exclude(x, data)))
             {
                 if (exclude != null && (exclude(item, data)))
                 {
@@ -63,7 +64,7 @@ namespace BooleanAlgebra.Core
                 }
 
                 // Except also removes duplicates, so repeated values give fewer permutations.
-                foreach (var remainingData in GetPermutations(data.Except(new[] { item }).ToArray()))
+                foreach (var remainingData in GetPermutations(data.Except(new[] { item }).Where(x => exclude == null || !exclude(x, data)).ToArray()))
                 {
                     Array.Copy(remainingData, 0, retValue, 1, remainingData.Length);
                     yield return retValue;

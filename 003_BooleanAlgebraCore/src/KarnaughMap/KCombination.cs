@@ -104,15 +104,15 @@ namespace BooleanAlgebra.Core.KarnaughMap
 			if (rValue == _rows && cValue == _columns)
 			{
 				// Full-map rectangle: every cell bit is set, for example 4x4 gives 0xFFFF.
-				AddToList(rectangles, kNumber, (1 << _rows * _columns) - 1);
+				AddToList(rectangles, kNumber, (int)((1L << _rows * _columns) - 1));
 				return rectangles.ToArray();
 			}
 			// Geometric series: a run of cValue set bits repeated in rValue rows that sit _columns
 			// bits apart. This is the block anchored at the lowest bits.
-			int columnRectangle = (((1 << cValue) - 1) * (1 - (1 << rValue * _columns))) / (1 - (1 << _columns));
+			int columnRectangle = (int)((((1L << cValue) - 1) * (1 - (1L << rValue * _columns))) / (1 - (1L << _columns)));
 			// The block that wraps from the last column to the first, so the map edges count as
 			// adjacent.
-			int firstColumnRectangle = cValue == 1 || cValue == _columns ? columnRectangle << _columns - 1 : ((((1 << _columns - 1) + 1) * (1 - (1 << rValue * _columns))) / (1 - (1 << _columns)));
+			long firstColumnRectangle = cValue == 1 || cValue == _columns ? (long)columnRectangle << _columns - 1 : (((1L << _columns - 1) + 1) * (1 - (1L << rValue * _columns))) / (1 - (1L << _columns));
 			// The block that wraps from the top row to the bottom row.
 			int rowRectangle = rValue == 1 || rValue == _rows ? columnRectangle << _columns * (_rows - 1) : (((1 << cValue) - 1) * (1 + (1 << (_rows - 1) * _columns)));
 
@@ -122,7 +122,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 				{
 					AddToList(rectangles, kNumber, columnRectangle << i);
 				}
-				AddToList(rectangles, kNumber, firstColumnRectangle);
+				AddToList(rectangles, kNumber, (int)firstColumnRectangle);
 			}
 			else if (rValue < _rows && cValue == _columns)
 			{
@@ -143,11 +143,11 @@ namespace BooleanAlgebra.Core.KarnaughMap
 					{
 						var temp = (firstColumnRectangle >> _columns) >> (_columns * (_rows - 1));
 						var corner = temp | (temp << (_columns * (_rows - 1)));
-						AddToList(rectangles, kNumber, corner);
+						AddToList(rectangles, kNumber, (int)corner);
 					}
 					else if (cValue > 1 && ((i % _columns)+1) == _columns)
 					{
-						AddToList(rectangles, kNumber, firstColumnRectangle);
+						AddToList(rectangles, kNumber, (int)firstColumnRectangle);
 						firstColumnRectangle <<= _columns;
 					}
 					else if (rValue > 1 && (i + 1) > (_rows - 1) * _columns)

@@ -156,6 +156,9 @@ namespace BooleanAlgebra.Core.KarnaughMap
 						if ((term[i].Number | totalValue) != totalValue)
 						{
 							totalValue |= term[i].Number;
+							// Solutions share rectangles, so one dropped from an earlier solution
+							// is marked valid again where it is needed.
+							term[i].IsValid = true;
 						}
 						else
 						{

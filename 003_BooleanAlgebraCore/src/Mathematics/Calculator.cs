@@ -115,7 +115,8 @@ namespace BooleanAlgebra.Core.Mathematics
 
         /// <summary>
         /// Shunting-yard conversion. Brackets are kept on the stack and never appear in the output;
-        /// equal precedence pops first, which makes operators left-associative.
+        /// equal precedence pops first, which makes operators left-associative. A unary operator pops
+        /// nothing, so "~~a" negates twice.
         /// </summary>
         public string GetPostfix(string infix)
         {
@@ -151,7 +152,7 @@ namespace BooleanAlgebra.Core.Mathematics
                                     operatorStackItem = charStack.Pop();
                                 }
                             }
-                            else if (symbol.IsLeftParenthesis() || (_operators[symbol].Precedence > _operators[operatorStackItem].Precedence))
+                            else if (symbol.IsLeftParenthesis() || _operators[symbol].OperatorType == OperatorType.UNARY || (_operators[symbol].Precedence > _operators[operatorStackItem].Precedence))
                             {
                                 charStack.Push(operatorStackItem);
                                 charStack.Push(symbol);
@@ -230,7 +231,7 @@ namespace BooleanAlgebra.Core.Mathematics
         }
         public static bool IsOperand(this char ch)
         {
-            return (ch >= 'a' && ch <= 'z') || (ch >= 'A' && ch <= 'Z');
+            return (ch >= 'a' && ch <= 'z') || (ch >= 'A' && ch <= 'Z') || ch >= (char)128;
         }
     }
 }

@@ -27,6 +27,7 @@ namespace BooleanAlgebra.Tests.Core
         [InlineData("aB", "AB", new[] { 0, 1, 0, 0 })]
         [InlineData("A~B", "AB", new[] { 0, 0, 1, 0 })]
         [InlineData("~(A+B)", "AB", new[] { 1, 0, 0, 0 })]
+        [InlineData("~~AB", "AB", new[] { 0, 0, 0, 1 })]
         [InlineData("A^B", "AB", new[] { 0, 1, 1, 0 })]
         public void ImplicitAndComplementAndXorFollowTheRules(string expression, string names, int[] truthTable)
         {

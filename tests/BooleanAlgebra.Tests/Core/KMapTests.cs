@@ -48,6 +48,24 @@ namespace BooleanAlgebra.Tests.Core
         }
 
         [Fact]
+        public void FiveVariablesFindTheFullHeightAndFullMapRectanglesOfTheirFourByEightMap()
+        {
+            var forms = new BooleanForms();
+            forms.Evaluate("ABCDE + C");
+
+            Assert.Equal("C", new KMap().EvaluateFromTruthTable(forms.TruthTable, forms.VariableNames).Single().ReducedExpression);
+            Assert.Equal("1", new KMap().EvaluateFromTruthTable(Enumerable.Repeat(1, 32).ToArray(), "ABCDE").Single().ReducedExpression);
+        }
+
+        [Fact]
+        public void PermutationsKeepExcludedItemsFixedAtTheEnd()
+        {
+            var permutations = SetFunctions.GetPermutations(new[] { 1, 2, 3 }, (item, all) => item == 1).Select(p => string.Join("", p));
+
+            Assert.Equal(new[] { "231", "321" }, permutations);
+        }
+
+        [Fact]
         public void TableWithSeveralMinimalSumsListsEachOfThem()
         {
             var results = new KMap().EvaluateFromTruthTable(Table("00111101"), "ABC").Select(r => r.ReducedExpression).ToList();
