@@ -10,6 +10,7 @@ namespace BooleanAlgebra.Controls
     {
         bool _isStopped = false;
         int _mod;
+        int _run;
         public ImageSequencer()
         {
             InitializeComponent();
@@ -36,9 +37,11 @@ namespace BooleanAlgebra.Controls
             var i = 0;
             // Ten full cycles, e.g. 50 steps for 5 frames.
             var count = 10 * _mod;
+            // A newer Start ends this loop, so only one loop changes the frames.
+            var run = ++_run;
             _isStopped = false;
             PlayButton.Opacity = 0.0;
-            while (!_isStopped && count-- > 0)
+            while (!_isStopped && run == _run && count-- > 0)
             {
                 (ImageContainer.Children[i - 1 < 0 ? _mod - 1 : i - 1] as Image).Opacity = 0.0;
                 var img = ImageContainer.Children[i] as Image;
@@ -48,6 +51,8 @@ namespace BooleanAlgebra.Controls
                 i = ++i % _mod;
 
             }
+            if (run != _run)
+                return;
             PlayButton.Opacity = 1;
             Stop();
         }

@@ -204,7 +204,8 @@ namespace BooleanAlgebra.Controls
                 if (_clearCalled && !isClear)
                     break;
 
-                var (_, _, tTermArray) = ((int, int, int[]))tButton.CommandParameter;
+                var (_, tColorIndex, tTermArray) = ((int, int, int[]))tButton.CommandParameter;
+                _fState[stateIndex].pressed[tColorIndex] = !isClear;
                 
                 Color previousColor2 = tButton.TextColor;
 

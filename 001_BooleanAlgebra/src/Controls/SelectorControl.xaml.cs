@@ -22,7 +22,7 @@ namespace BooleanAlgebra.Controls
             typeof(string),
             typeof(SelectorControl),
             defaultValue: string.Empty,
-            defaultBindingMode: BindingMode.OneWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         private static void ItemsSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -69,8 +69,8 @@ namespace BooleanAlgebra.Controls
                     Color.FromHex("#FFEEEEEE");
             }
 
-            // The row's BindingContext is its string item. With the default OneWay mode, this
-            // value is not written back to a bound source.
+            // The row's BindingContext is its string item. The default TwoWay mode writes it back
+            // to a bound source.
             SelectedItem = frame.BindingContext?.ToString();
             // The list is hidden first, so the next line always turns the arrow back to 0.
             SubMenu.IsVisible = false;

@@ -36,9 +36,7 @@ namespace BooleanAlgebra.Pages
                 UpdateFromCoreService();
                 VariableCount.Text = $"({CoreService.BooleanCore.VariableCount})";
             }
-            // Returns null, not a completed Task, so a caller that awaits this result directly
-            // gets a NullReferenceException.
-            return null;
+            return Task.CompletedTask;
         }
 
         void UpdateFromCoreService()

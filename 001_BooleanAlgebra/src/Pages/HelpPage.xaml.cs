@@ -27,7 +27,7 @@ namespace BooleanAlgebra.Pages
 
         public Task Load()
         {
-            return null;
+            return Task.CompletedTask;
         }
     }
 }

@@ -43,7 +43,7 @@ namespace BooleanAlgebra.Pages
                 Text = "";
             }
 
-            return null;
+            return Task.CompletedTask;
         }
         #endregion
 

@@ -46,7 +46,7 @@ namespace BooleanAlgebra.Pages
             // ThemeChanged only when it differs from the current selection.
             ThemeSelection = (ThemeService.SelectedTheme == "dark") ? "dark" : (ThemeService.SelectedTheme == "light") ? "light" : "system";
 
-            return null;
+            return Task.CompletedTask;
         }
 
         public double DarkBackColor

@@ -66,7 +66,7 @@ namespace BooleanAlgebra.Services
             // device theme. With nothing saved the app theme is left unspecified.
             if (Application.Current.Properties.TryGetValue("SelectedTheme", out var theme) && theme is string strTheme)
             {
-                Application.Current.UserAppTheme = strTheme == "dark" ? OSAppTheme.Dark : strTheme == "light" ? OSAppTheme.Light : Application.Current.RequestedTheme;
+                Application.Current.UserAppTheme = strTheme == "dark" ? OSAppTheme.Dark : strTheme == "light" ? OSAppTheme.Light : OSAppTheme.Unspecified;
                 SelectedTheme = strTheme;
             }
             else

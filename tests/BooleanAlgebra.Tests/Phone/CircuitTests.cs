@@ -52,6 +52,25 @@ namespace BooleanAlgebra.Tests.Phone
         }
 
         [Fact]
+        public void JointWithoutInputAndXorGatesStillLayOut()
+        {
+            Act(() =>
+            {
+                var joint = new LogicGate();
+                joint.SetGateType(GateType.JOINT);
+                Assert.Empty(joint.GetChildrenLayout());
+
+                foreach (var type in new[] { GateType.XOR, GateType.XNOR })
+                {
+                    var gate = new LogicGate();
+                    gate.SetGateType(type);
+                    Assert.Single(Descendants(gate).OfType<Image>(), image => image.IsVisible);
+                    Assert.Contains(type.ToString(), Texts(gate));
+                }
+            });
+        }
+
+        [Fact]
         public void PickingAnotherSolutionDrawsItsCircuit()
         {
             Resolve("A'B + B'C + AC'");
@@ -63,11 +82,16 @@ namespace BooleanAlgebra.Tests.Phone
             Assert.Equal(picker.ItemsSource.First(), picker.SelectedItem);
             Assert.Equal(picker.SelectedItem.Replace(" + ", "").ToUpper(), Joints());
 
+            // A source bound to the picker's choice gets the row that the user taps.
+            var chosen = new Label { Text = picker.SelectedItem };
+            Act(() => picker.SetBinding(SelectorControl.SelectedItemProperty, new Binding(nameof(Label.Text), source: chosen)));
             Tap(Find<Frame>(root: picker));
             var choices = Descendants(picker).OfType<Frame>().Skip(1).ToList();
             Assert.Equal(2, choices.Count);
             Tap(choices[1]);
+            Act(() => picker.RemoveBinding(SelectorControl.SelectedItemProperty));
 
+            Assert.Equal(picker.ItemsSource.Last(), chosen.Text);
             Assert.Equal(picker.ItemsSource.Last(), picker.SelectedItem);
             Assert.Equal(picker.SelectedItem.Replace(" + ", "").ToUpper(), Joints());
             Assert.Equal(3, Gates().Count(g => g.GateType == GateType.AND));

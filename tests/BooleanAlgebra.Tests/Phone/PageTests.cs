@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using BooleanAlgebra.Controls;
 using BooleanAlgebra.Pages;
+using BooleanAlgebra.Services;
 using Xamarin.Forms;
 using Xunit;
 using static BooleanAlgebra.Tests.Phone.Ui;
@@ -52,6 +53,15 @@ namespace BooleanAlgebra.Tests.Phone
             Click(HeaderButton(button => button.IsSave));
             Open(IconTypes.CANONICAL);
             Assert.Contains("Σ(2, 3)", Texts(VisiblePage));
+        }
+
+        [Fact]
+        public void PagesThatLoadAtOnceGiveACompletedTask()
+        {
+            var pages = Descendants(Screen).OfType<IPage>().Where(page => page is MainMenu || page is HelpPage || page is SettingsPage || page is CanonicalPage).ToList();
+
+            Assert.Equal(4, pages.Count);
+            Act(() => Assert.All(pages, page => Assert.True(page.Load().IsCompleted)));
         }
 
         [Fact]
@@ -117,6 +127,14 @@ namespace BooleanAlgebra.Tests.Phone
             Assert.Equal("light", saved["SelectedTheme"]);
             Assert.Equal("#FFBFBFBF", saved["LightLabelColor"]);
             Assert.Equal("#FF7F7F7F", saved["LightBackColor"]);
+
+            // A saved "system" follows the device theme from the next start on.
+            Act(() =>
+            {
+                Xamarin.Forms.Application.Current.Properties["SelectedTheme"] = "system";
+                ThemeService.Initialize();
+            });
+            Assert.Equal(OSAppTheme.Unspecified, Xamarin.Forms.Application.Current.UserAppTheme);
 
             Act(() => Find<RadioButton>(radio => (string)radio.Value == "dark", page).IsChecked = true);
             Assert.Equal((Color)resources["BackColor"], Color.FromHex((string)Xamarin.Forms.Application.Current.Properties["DarkBackColor"]));

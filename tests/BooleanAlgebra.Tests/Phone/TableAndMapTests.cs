@@ -77,6 +77,18 @@ namespace BooleanAlgebra.Tests.Phone
 
             Click(term);
             Assert.All(new[] { 17, 22 }, i => Assert.Equal(Color.White, grid.Children[i].BackgroundColor));
+
+            // The expression button clears its pressed terms, and then shows unpressed again once
+            // another term is pressed and unpressed.
+            var box = Find<ResultBox>(root: page);
+            var expressionButton = Find<Button>(button => button.Text == "?", box);
+            Click(term);
+            Click(expressionButton);
+            Assert.All(new[] { 17, 22 }, i => Assert.Equal(Color.White, grid.Children[i].BackgroundColor));
+            var other = Find<Button>(button => button.Text == "acD", box);
+            Click(other);
+            Click(other);
+            Assert.Equal(Color.White, expressionButton.BackgroundColor);
         }
 
         [Fact]

@@ -66,7 +66,7 @@ namespace BooleanAlgebra.Controls.Gates
         /// <returns></returns>
         public IEnumerable<(ILogicGate, Rectangle)> GetChildrenLayout()
         {
-            if (_gateType == GateType.JOINT)
+            if (_gateType == GateType.JOINT && Input.Count > 0)
             {
                 // A joint links straight down or up to its single input. The rectangle has zero
                 // width and a height equal to the row difference.
@@ -267,6 +267,17 @@ namespace BooleanAlgebra.Controls.Gates
 
                 case GateType.NOR:
                     bNor.IsVisible = true;
+                    gateName.Text = "NOR";
+                    break;
+
+                case GateType.XOR:
+                    bXor.IsVisible = true;
+                    gateName.Text = "XOR";
+                    break;
+
+                case GateType.XNOR:
+                    bXnor.IsVisible = true;
+                    gateName.Text = "XNOR";
                     break;
 
                 case GateType.JOINT:
@@ -291,6 +302,6 @@ namespace BooleanAlgebra.Controls.Gates
         }
 
         public override string ToString()
-            => $"{OutputValue} [{Output[0].GateType}] <{Lines.Count}>- ({Row}, {Column}) {Input.Count}, {Text}, {_gateType}";
+            => $"{OutputValue} [{Output.FirstOrDefault()?.GateType}] <{Lines.Count}>- ({Row}, {Column}) {Input.Count}, {Text}, {_gateType}";
     }
 }
