@@ -166,11 +166,15 @@ namespace BooleanAlgebra.Core.KarnaughMap
 		}
 
 		/// <summary>
-		/// The rule at filter time: data must lie wholly inside kNumber and must cover at least one
-		/// cell not already added.
+		/// The rule at filter time: data must be a term, must lie wholly inside kNumber and must
+		/// cover at least one cell not already added.
 		/// </summary>
 		private void AddToList(List<int> result, int kNumber, int data)
 		{
+			if (!IsTerm(data))
+			{
+				return;
+			}
 			if (kNumber >= 0)
 			{
 				int temp = _addedSoFar | data;
@@ -184,6 +188,29 @@ namespace BooleanAlgebra.Core.KarnaughMap
 			{
 				result.Add(data);
 			}
+		}
+
+		/// <summary>
+		/// A block is a term when its cells are all the cells of one cube of the Gray-coded row and
+		/// column numbers. Blocks of an 8-column map can run past the row end or span columns that
+		/// differ in two variables, such as columns 1 to 4, and those are no term.
+		/// </summary>
+		private bool IsTerm(int data)
+		{
+			int columnBits = Convert.ToString(_columns, 2).Length - 1;
+			int all = -1, any = 0, count = 0;
+			for (int cell = 0; cell < _rows * _columns; cell++)
+			{
+				if ((data >> cell & 1) == 1)
+				{
+					int row = cell / _columns, column = cell % _columns;
+					int code = (row ^ row >> 1) << columnBits | (column ^ column >> 1);
+					all &= code;
+					any |= code;
+					count++;
+				}
+			}
+			return count == 1 << Convert.ToString(any & ~all, 2).Count(x => x == '1');
 		}
 	}
 

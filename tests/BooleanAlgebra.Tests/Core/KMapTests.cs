@@ -48,13 +48,22 @@ namespace BooleanAlgebra.Tests.Core
         }
 
         [Fact]
-        public void FiveVariablesFindTheFullHeightAndFullMapRectanglesOfTheirFourByEightMap()
+        public void FiveVariablesGiveTermsOfTheirFourByEightMapOnly()
         {
             var forms = new BooleanForms();
             forms.Evaluate("ABCDE + C");
 
             Assert.Equal("C", new KMap().EvaluateFromTruthTable(forms.TruthTable, forms.VariableNames).Single().ReducedExpression);
             Assert.Equal("1", new KMap().EvaluateFromTruthTable(Enumerable.Repeat(1, 32).ToArray(), "ABCDE").Single().ReducedExpression);
+
+            // Each term has exactly the cells of its literals, and all of them are ones.
+            var table = Table("11011111111001001101110111101000");
+            var rows = Helper.GetKMapRowMajorIndices(5);
+            foreach (var result in new KMap().EvaluateFromTruthTable(table, "ABCDE"))
+            {
+                Assert.All(result.Terms, term => Assert.Equal(1 << 5 - (term.Key == "1" ? 0 : term.Key.Length), term.Value.Length));
+                Assert.All(result.Terms.SelectMany(term => term.Value), cell => Assert.Equal(1, table[rows[cell]]));
+            }
         }
 
         [Fact]
