@@ -82,6 +82,10 @@ namespace BooleanAlgebra.Tests.Core
             Assert.Equal(2, results.Count);
             Assert.Contains(results, r => r.Split(" + ").OrderBy(t => t, StringComparer.Ordinal).SequenceEqual(new[] { "AC", "Ab", "aB" }));
             Assert.Contains(results, r => r.Split(" + ").OrderBy(t => t, StringComparer.Ordinal).SequenceEqual(new[] { "Ab", "BC", "aB" }));
+
+            // Cd is redundant in the first cover, but the covers found with Bc or Ac need it, so
+            // they keep it and are no minimal sum.
+            Assert.Equal(new[] { "cD + Bd + Ad + abC" }, new KMap().EvaluateFromTruthTable(Table("0111111011101110"), "ABCD").Select(r => r.ReducedExpression));
         }
 
         [Fact]
