@@ -48,8 +48,9 @@ namespace BooleanAlgebra.Core
         {
             var retValue = new T[data.Length];
             var index = data.Length - 1;
+            var included = data.Where(x => exclude == null || !exclude(x, data)).ToArray();
             // Excluded items come first, so the tail is filled before any array is yielded.
-            foreach (var item in data.OrderBy(x => exclude == null || !exclude(x, data)))
+            foreach (var item in data.OrderBy(x => included.Contains(x)))
             {
                 if (exclude != null && (exclude(item, data)))
                 {
@@ -64,7 +65,7 @@ namespace BooleanAlgebra.Core
                 }
 
                 // Except also removes duplicates, so repeated values give fewer permutations.
-                foreach (var remainingData in GetPermutations(data.Except(new[] { item }).Where(x => exclude == null || !exclude(x, data)).ToArray()))
+                foreach (var remainingData in GetPermutations(included.Except(new[] { item }).ToArray()))
                 {
                     Array.Copy(remainingData, 0, retValue, 1, remainingData.Length);
                     yield return retValue;
