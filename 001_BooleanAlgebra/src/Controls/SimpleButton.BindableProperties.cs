@@ -8,9 +8,9 @@ namespace BooleanAlgebra.Controls
         #region BindableProperty
 
         /// <summary>
-        /// Bindable properties for this control; the flags are read by the XAML half of this
-        /// partial class, which this file does not show. Each propertyName string must match the
-        /// CLR property name the XAML binds to, or the binding silently finds nothing.
+        /// Bindable properties for this control; the flags are read by the bindings that
+        /// InitializeComponent in SimpleButton.Layout.cs builds. Each propertyName string must match
+        /// the CLR property name those bindings use, or the binding silently finds nothing.
         /// </summary>
         public static readonly BindableProperty TextProperty = BindableProperty.Create(
             propertyName: "Text",
