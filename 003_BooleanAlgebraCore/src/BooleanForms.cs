@@ -139,9 +139,9 @@ namespace BooleanAlgebra.Core
 
             var truthTableCount = 1 << VariableCount;
             TruthTable = new int[truthTableCount];
-            var resultO = new Calculator();
+            var calculator = new Calculator();
             var resultStr = string.Empty;
-            var andO = 0;
+            var bit = 0;
             var bitValue = 0;
             var iValue = 0;
             var variableName = '\0';
@@ -156,17 +156,17 @@ namespace BooleanAlgebra.Core
                 for (int i = VariableCount - 1; i >= 0; i--)
                 {
                     variableName = VariableNames[i];
-                    andO = bitValue & 1;
+                    bit = bitValue & 1;
                     bitValue = bitValue >> 1;
-                    resultStr = resultStr.Replace(variableName.ToString(), andO.ToString());
+                    resultStr = resultStr.Replace(variableName.ToString(), bit.ToString());
                     // A lower-case name is the complement of its variable, so it gets the inverted
                     // bit.
-                    resultStr = resultStr.Replace(variableName.ToString().ToLower(), (andO == 0) ? "1" : "0");
+                    resultStr = resultStr.Replace(variableName.ToString().ToLower(), (bit == 0) ? "1" : "0");
 
                 }
                 // Single-bit mode clamps each binary result to 0 or 1, and any positive result
                 // becomes 1.
-                iValue = (int)resultO.Evaluate(resultStr, true);
+                iValue = (int)calculator.Evaluate(resultStr, true);
                 TruthTable[truthTableEntryIndex] = iValue > 0 ? 1 : 0;
             }
         }

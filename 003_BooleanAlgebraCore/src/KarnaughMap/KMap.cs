@@ -49,7 +49,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 				result = new List<List<IterationData>>();
 				// Rows get the smaller half of the variables. With 5 variables there are 2 row
 				// variables and 3 column variables, so the map is 4x8.
-				RowVariables = (int)Math.Floor(1d * VariableCount / 2);
+				RowVariables = VariableCount / 2;
 				ColumnVariables = VariableCount - RowVariables;
 				Rows = 1 << RowVariables;
 				Columns = 1 << ColumnVariables;
@@ -59,21 +59,21 @@ namespace BooleanAlgebra.Core.KarnaughMap
 				// Lists every rectangle of the map with no filtering (-1). Then it keeps the
 				// rectangles that lie wholly inside the ones, each tagged with its area as Level.
 				var iterationData = kCombination.GenerateCombinations(-1)
-												 .Select(q => new
+												 .Select(combination => new
 												 {
-													 q,
-													 q.PossibleRectangleNumbers
+													 combination,
+													 combination.PossibleRectangleNumbers
 												 })
-												 .SelectMany(a => a.PossibleRectangleNumbers, (a, q3) => new
+												 .SelectMany(a => a.PossibleRectangleNumbers, (a, rectangle) => new
 												 {
                                                         a,
-												 		q3
-                                                  }).Where(a => (a.q3 | kNumber) == kNumber)
+												 		rectangle
+                                                  }).Where(a => (a.rectangle | kNumber) == kNumber)
                                                   .Select(a =>
 					                              new IterationData
 					                              {
-						                              Number = a.q3,
-						                              Level = a.a.q.Level,
+						                              Number = a.rectangle,
+						                              Level = a.a.combination.Level,
 						                              IsValid = true
 					                              }
 				                                 ).ToArray();
@@ -100,7 +100,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 					}
 				}
 
-				var commonCalculation = iterationData.Where(q => q.IsValid).GroupBy(q => q.Level).Select(g => g);
+				var commonCalculation = iterationData.Where(q => q.IsValid).GroupBy(q => q.Level);
 				var comparer = new IterationDataListComparer();
 
                 int totalValue = 0;
@@ -108,7 +108,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 				// Tries each grouped ordering of the candidates. Rectangles are added in order
 				// only while they cover new cells, and the loop stops as soon as every one is
 				// covered.
-				foreach (var permutatedData in SetFunctions.GetGroupedPermutations<IterationData>(commonCalculation, IsOverlapping))
+				foreach (var permutatedData in SetFunctions.GetGroupedPermutations<IterationData>(commonCalculation, IsDisjoint))
 				{
 					var temp = new List<IterationData>();
 					foreach (var item in permutatedData)
@@ -180,7 +180,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 			return KResultCollection.GenerateResult(result.Count != 0 ? result : new List<List<IterationData>> { null }, VariableNames);
         }
 
-		private bool IsOverlapping(IterationData item, IEnumerable<IterationData> collection)
+		private bool IsDisjoint(IterationData item, IEnumerable<IterationData> collection)
         {
 
 			// Returns true when item shares no cell with the other rectangles in the collection.
@@ -247,7 +247,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 
 		private void GenerateResult()
 		{
-			var kCont = Helper.GetKMapRowMajorIndices(_variableNames.Length);
+			var rowMajorIndices = Helper.GetKMapRowMajorIndices(_variableNames.Length);
 			if (_solution == null)
 			{
 				Terms.Add("0", null);
@@ -262,7 +262,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 					.Select(a => _indices.Length - a.i - 1);
 
 				Terms.Add(
-					GetTerm(rectangles.Select(x => kCont[x])),
+					GetTerm(rectangles.Select(x => rowMajorIndices[x])),
 					rectangles.OrderBy(x => x).ToArray());
 				// Rebuilt on every pass, so it always holds all terms added so far.
 				ReducedExpression = string.Join(" + ", Terms.Select(x => x.Key));

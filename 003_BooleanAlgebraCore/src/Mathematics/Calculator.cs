@@ -27,11 +27,11 @@ namespace BooleanAlgebra.Core.Mathematics
             double retValue = 0;
             string mappedExpression;
             var map = GetMapping(out mappedExpression, expression);
-            string postifx = GetPostfix(mappedExpression);
+            string postfix = GetPostfix(mappedExpression);
             try
             {
                 var result = new Stack<double>();
-                foreach (var symbol in postifx)
+                foreach (var symbol in postfix)
                 {
                     if (symbol.IsOperand())
                     {
