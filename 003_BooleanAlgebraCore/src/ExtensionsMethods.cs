@@ -19,11 +19,11 @@ namespace BooleanAlgebra.Core
             {
                 if (isReverse)
                 {
-                    return char.IsPunctuation(x) ? (char)(x + y - (int)'0') : (char)(x + ((y - (int)'0') * 32));
+                    return char.IsPunctuation(x) ? (char)(x + y - '0') : (char)(x + ((y - '0') * 32));
                 }
                 else
                 {
-                    return char.IsPunctuation(x) ? (char)(x + 1 - y + (int)'0') : (char)(x + ((1 - y + (int)'0') * 32));
+                    return char.IsPunctuation(x) ? (char)(x + 1 - y + '0') : (char)(x + ((1 - y + '0') * 32));
                 }
             }
             );

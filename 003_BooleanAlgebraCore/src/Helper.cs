@@ -170,7 +170,7 @@ namespace BooleanAlgebra.Core
                 {
                     // Punctuation fillers complement by +1 (for example '!' to '"'); letters
                     // complement by +32 to lower case.
-                    term = ((char)(((bitValue & 1) == 1) ? variableNames[i] : (char)(variableNames[i] + (char.IsPunctuation(variableNames[i]) ? 1 : 32)))).ToString() + term;
+                    term = (((bitValue & 1) == 1) ? variableNames[i] : (char)(variableNames[i] + (char.IsPunctuation(variableNames[i]) ? 1 : 32))).ToString() + term;
                 }
 
                 resultTemp = resultTemp >> 1;

@@ -63,8 +63,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 					cValue = 1 << j;
 					rValue = 1 << i;
 					rectangleNumbers = GetFillRectangleData(rValue, cValue, kNumber);
-					// Nothing in the shown GetFillRectangleData returns null, so these breaks
-					// never fire as written.
+					// GetFillRectangleData never returns null, so these breaks never fire.
 					if (rectangleNumbers == null)
 					{
 						break;
