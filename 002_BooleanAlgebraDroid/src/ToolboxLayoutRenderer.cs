@@ -15,23 +15,19 @@ namespace BooleanAlgebra.Droid {
         protected override void OnElementChanged(ElementChangedEventArgs<ToolboxLayout> e) {
             base.OnElementChanged(e);
 
-            GridView _gridView = Control;
+            GridView gridView = Control;
 
             // Create the native GridView only on first attach; later element changes reuse the
             // existing Control.
             if (Control == null) {
-                _gridView = new GridView(Context);
-                SetNativeControl(_gridView);
+                gridView = new GridView(Context);
+                SetNativeControl(gridView);
             }
 
             // Background is set only when an element is attached, not when the old one is
             // detached.
             if (e.NewElement != null) {
-                Android.Graphics.Paint paint = new Android.Graphics.Paint() {
-                    Dither = true,
-                };
-                
-                _gridView.SetBackgroundResource(Resource.Drawable.Toolbox_Background);
+                gridView.SetBackgroundResource(Resource.Drawable.Toolbox_Background);
             }
         }
     }

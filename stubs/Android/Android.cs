@@ -241,11 +241,6 @@ namespace Android.Graphics
     public struct Color
     {
     }
-
-    public class Paint
-    {
-        public bool Dither { get; set; }
-    }
 }
 
 namespace AndroidX.AppCompat.App

@@ -28,7 +28,7 @@ namespace BooleanAlgebra.Controls
 
 		private const int SIZE = 40;
 
-		private const int LINETHICKMESS = 2;
+		private const int LINETHICKNESS = 2;
 
 		//Keeps track of all connectors for drawing lines between them, and keep track of the row and column they are currently in
 		private List<Tuple<string, LogicGate>> _connectors;
@@ -144,8 +144,8 @@ namespace BooleanAlgebra.Controls
 					AbsoluteLayout.SetLayoutBounds(lineElement, new Rectangle(
 						(line.X + 1.5) * gWidth,
 						(line.Y + 1.5) * gHeight,
-						line.Width == 0 ? LINETHICKMESS : line.Width * gWidth,
-						line.Height == 0 ? LINETHICKMESS : line.Height * gHeight));
+						line.Width == 0 ? LINETHICKNESS : line.Width * gWidth,
+						line.Height == 0 ? LINETHICKNESS : line.Height * gHeight));
 					// Inserted at the front so later gates draw on top of their wires.
 					DrawPanel.Children.Insert(0, lineElement);
 					parent.Lines.Add(lineElement);
@@ -163,11 +163,11 @@ namespace BooleanAlgebra.Controls
 
 		private void DrawGrid(double gWidth, double gHeight)
 		{
-			// The outer loop walks columns and the inner loop rows, despite the variable names;
-			// each frame is labelled with its cell index minus the one-cell margin.
-			for (int row = 0; row <= _totalColumns + 1; row++)
+			// The outer loop walks columns and the inner loop rows; each frame is labelled with its
+			// cell index minus the one-cell margin.
+			for (int col = 0; col <= _totalColumns + 1; col++)
 			{
-				for (int col = 0; col <= _totalRows + 1; col++)
+				for (int row = 0; row <= _totalRows + 1; row++)
 				{
 					var g = new Frame() { HasShadow = false, BorderColor = Color.Gray };
 					g.HeightRequest = gHeight;
@@ -176,9 +176,9 @@ namespace BooleanAlgebra.Controls
 					g.Padding = new Thickness(0);
 					g.CornerRadius = 0;
 
-					g.Content = new Label() { HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Start, Text = $"({col - 1}, {row - 1})", FontSize = 10, TextColor = Color.Gray };
+					g.Content = new Label() { HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Start, Text = $"({row - 1}, {col - 1})", FontSize = 10, TextColor = Color.Gray };
 
-					DrawPanel.Children.Add(g, new Point(row * gWidth, col * gHeight));
+					DrawPanel.Children.Add(g, new Point(col * gWidth, row * gHeight));
 				}
 			}
 		}
@@ -207,13 +207,13 @@ namespace BooleanAlgebra.Controls
 			int connectorCol = letters.Length; //Keeps track of the spacing and position of each element for right-alignment
 
 			//Used to save space, create lines vertically than diagonally
-			int xForm = terms.Sum(x => x.Length); //Number of total characters in all terms summed
+			int totalCharacters = terms.Sum(x => x.Length); //Number of total characters in all terms summed
 			bool hasLower = Expression.Any(x => Char.IsLower(x)); //Check if the expression has lower case letters
 			bool isAllSingleChars = terms.All(x => x.Length == 1); //Check if the expression is only one variable (to the power of 1)
 			bool isOneLength = Expression == "0" || Expression == "1";
 
 			//Keep track of the total rows and columns needed to show the circuit diagram
-			_totalRows = xForm * 2 + 1;
+			_totalRows = totalCharacters * 2 + 1;
 
 			//Column size is the number of connectors, subtract that by one because array starts counting from 0.
 			//The number of rows of OR gates used between all terms

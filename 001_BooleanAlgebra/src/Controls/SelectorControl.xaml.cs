@@ -29,8 +29,8 @@ namespace BooleanAlgebra.Controls
             var control = bindable as SelectorControl;
             // Only the first generated row gets the highlight colour; when the list is empty there
             // is no Frame and nothing changes.
-            var firstFrameFrame = control.SubMenu.Children.FirstOrDefault();
-            if (firstFrameFrame is Frame firstFrame)
+            var firstChild = control.SubMenu.Children.FirstOrDefault();
+            if (firstChild is Frame firstFrame)
                 firstFrame.BackgroundColor = Color.FromHex("#FFDCDCDC");
         }
 
