@@ -57,7 +57,7 @@ namespace BooleanAlgebra.Controls
         {
             // Builds the fixed 5x5 grid once. Every later method addresses cells by child index,
             // so the order in which children are added must not change.
-            var headers = Helper.GetKMapVariableHeader("ABCD");
+            var headers = Helper.GetKMapVariableHeader(CoreService.DEFAULT_VARIABLES);
             var variableNames = headers[0].Split(',');
             var kmapIndexes = headers[1].Split(',');
 
@@ -145,7 +145,7 @@ namespace BooleanAlgebra.Controls
                 kmaps[i] = l?.Text == "1" ? 1 : 0;
             }
 
-            int version = CoreService.UpdateFromKMap(kmaps, "ABCD".Substring(0, _variablesCount));
+            int version = CoreService.UpdateFromKMap(kmaps, CoreService.DEFAULT_VARIABLES.Substring(0, _variablesCount));
             VersionUpdated?.Invoke(version);
 
             resultBox.Update();
@@ -267,8 +267,8 @@ namespace BooleanAlgebra.Controls
             UpdateSize(variablesCount);
 
             string[] headers = Helper.GetKMapVariableHeader((kMap ?? CoreService.KMap).VariableNames);
-            string[] indexes = headers[0].PadRight("ABCD".Length + 1, ',').Split(',');        // 4 here, but can be dynamic in the future
-            string[] vnames = headers[1].PadLeft("ABCD".Length + 1, ',').Split(',');
+            string[] indexes = headers[0].PadRight(CoreService.DEFAULT_VARIABLES.Length + 1, ',').Split(',');        // 4 here, but can be dynamic in the future
+            string[] vnames = headers[1].PadLeft(CoreService.DEFAULT_VARIABLES.Length + 1, ',').Split(',');
 
             // Children 0–3 are the top header row. Child 4 + i * 5 is the left header of row i +
             // 1.
@@ -345,9 +345,9 @@ namespace BooleanAlgebra.Controls
 
         private void ResetVariables()
         {
-            string[] headers = Helper.GetKMapVariableHeader("ABCD".Substring(0, _variablesCount));
-            string[] indexes = headers[0].PadRight("ABCD".Length + 1, ',').Split(',');        // 4 here, but can be dynamic in the future
-            string[] vnames = headers[1].PadLeft("ABCD".Length + 1, ',').Split(',');
+            string[] headers = Helper.GetKMapVariableHeader(CoreService.DEFAULT_VARIABLES.Substring(0, _variablesCount));
+            string[] indexes = headers[0].PadRight(CoreService.DEFAULT_VARIABLES.Length + 1, ',').Split(',');        // 4 here, but can be dynamic in the future
+            string[] vnames = headers[1].PadLeft(CoreService.DEFAULT_VARIABLES.Length + 1, ',').Split(',');
 
             for (int i = 0; i < 4; i++)
             {

@@ -49,7 +49,7 @@ namespace BooleanAlgebra.Controls
             {
                 var label = new Label
                 {
-                    Text            = i == 4 ? "?" : ((char)((int)'A' + i)).ToString(),
+                    Text            = i == 4 ? "?" : ((char)('A' + i)).ToString(),
                     FontAttributes  = i == 4 ? FontAttributes.Bold | FontAttributes.Italic : FontAttributes.None,
                     VerticalTextAlignment   = TextAlignment.Center,
                     HorizontalTextAlignment = TextAlignment.Center,
@@ -159,7 +159,7 @@ namespace BooleanAlgebra.Controls
 
             // Variable names always come from "ABCD". The names shown in the header are not passed
             // on.
-            var version = CoreService.UpdateFromTruthTable(array, "ABCD".Substring(0, _variablesCount));
+            var version = CoreService.UpdateFromTruthTable(array, CoreService.DEFAULT_VARIABLES.Substring(0, _variablesCount));
             VersionUpdated?.Invoke(version);
 
             // Show "Updated" Toast 
@@ -295,7 +295,7 @@ namespace BooleanAlgebra.Controls
             for (int i = (4 - _variablesCount); i < 4; i++)
             {
                 var label = _headerGrid.Children[i] as Label;
-                label.Text = "ABCD"[i - 4 + _variablesCount].ToString();
+                label.Text = CoreService.DEFAULT_VARIABLES[i - 4 + _variablesCount].ToString();
             }
         }
 

@@ -15,7 +15,7 @@ namespace BooleanAlgebra.Pages
     {
         #region VARIABLES
         public static readonly BindableProperty TextProperty =
-            BindableProperty.Create(nameof(Text), typeof(string), typeof(SimpleButton), defaultValue: "A'BC + BD + A'C'D + ABC' + ACD", defaultBindingMode: BindingMode.OneWay);
+            BindableProperty.Create(nameof(Text), typeof(string), typeof(SimpleButton), defaultValue: CoreService.INITIAL_EXPRESSION, defaultBindingMode: BindingMode.OneWay);
 
         public IconTypes IconType { get; set; }
         public bool Editable { get; set; }
@@ -29,7 +29,7 @@ namespace BooleanAlgebra.Pages
         {
             InitializeComponent();
             AdService.Resume += AdService_Resume;
-            CoreService.UpdateFromExpression("A'BC + BD + A'C'D + ABC' + ACD");
+            CoreService.UpdateFromExpression(CoreService.INITIAL_EXPRESSION);
         }
 
         #region LOAD
