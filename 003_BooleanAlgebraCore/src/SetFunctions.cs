@@ -83,7 +83,7 @@ namespace BooleanAlgebra.Core
         /// Builds ordered selections whose OR covers every bit of finalNumber, and stops each
         /// branch as soon as coverage is reached.
         /// </summary>
-        public static IEnumerable<IEnumerable<int>> GetPermutations2(IEnumerable<int> collection, int finalNumber, int number = 0)
+        public static IEnumerable<IEnumerable<int>> GetCoveringPermutations(IEnumerable<int> collection, int finalNumber, int number = 0)
         {
             foreach (var item in collection)
             {
@@ -98,7 +98,7 @@ namespace BooleanAlgebra.Core
                 var remainingCollection = collection.Except(term);
                 if (remainingCollection.Any())
                 {
-                    foreach (var collectionTerm in GetPermutations2(remainingCollection, finalNumber, result))
+                    foreach (var collectionTerm in GetCoveringPermutations(remainingCollection, finalNumber, result))
                     {
                         yield return term.Concat(collectionTerm);
                     }
