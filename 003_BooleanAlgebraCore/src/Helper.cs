@@ -131,6 +131,19 @@ namespace BooleanAlgebra.Core
         }
 
         /// <summary>
+        /// The number of set bits, such as the cells of a rectangle mask.
+        /// </summary>
+        internal static int CountBits(int mask)
+        {
+            int count = 0;
+            for (; mask != 0; mask &= mask - 1)
+            {
+                count++;
+            }
+            return count;
+        }
+
+        /// <summary>
         /// Expects 0/1 entries; any other value would set more than one bit.
         /// </summary>
         public static int GetTTNumber(int[] truthTable)

@@ -209,7 +209,7 @@ namespace BooleanAlgebra.Core.KarnaughMap
 					count++;
 				}
 			}
-			return count == 1 << Convert.ToString(any & ~all, 2).Count(x => x == '1');
+			return count == 1 << Helper.CountBits(any & ~all);
 		}
 	}
 

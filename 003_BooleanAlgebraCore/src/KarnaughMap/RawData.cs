@@ -29,19 +29,9 @@ namespace BooleanAlgebra.Core.KarnaughMap
 			return solutions.Select(solution => solution.Select(mask => new IterationData
 			{
 				Number = mask,
-				Level = CountCells(mask),
+				Level = Helper.CountBits(mask),
 				IsValid = true
 			}).ToList()).ToList();
-		}
-
-		private static int CountCells(int mask)
-		{
-			int count = 0;
-			for (; mask != 0; mask &= mask - 1)
-			{
-				count++;
-			}
-			return count;
 		}
 
 		private static Dictionary<int, int[][]> Load()
